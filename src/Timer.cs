@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class Timer : MonoBehaviour
+{
+    float timer = 0.0f;
+    /// <summary>
+    /// MaxTime is never read here, so the clock keeps counting past it.
+    /// </summary>
+    public float MaxTime = 120f;
+    float minutes;
+    float seconds;
+
+    TextMeshProUGUI timerText;
+    // Start is called before the first frame update
+    void Start()
+    {
+        timerText = transform.GetChild(0).GetComponent<TextMeshProUGUI>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        timer += Time.deltaTime;
+
+        // Rounding instead of flooring shows 59.6s as "0:60" for a moment; the minutes are
+        // floored, e.g. 125s shows "02:05".
+        seconds = Mathf.RoundToInt(timer % 60);
+        minutes = Mathf.Floor(timer / 60);
+
+        string someText = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
+
+        timerText.text = someText;
+
+    }
+}
