@@ -211,10 +211,3 @@ public class InterlockingWithPlayers : MonoBehaviour
 
     }
 }
-
-public enum Sex
-{
-    male,
-    female,
-    idk
-}

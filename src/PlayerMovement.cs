@@ -100,10 +100,3 @@ public class PlayerMovement : MonoBehaviour
     }
 
 }
-public enum PosLayer
-{
-    back,
-    middle,
-    front
-
-}

@@ -157,7 +157,7 @@ public class Repair : MonoBehaviour
         //se siamo arrivati al termine della sequenza attivo il punto di ripristino per il bot
         if (sequence.Count == currentSequenceIndex)
         {
-            movement.enabled = true;
+            movement.isMovable = true;
             // Deactivating the station stops its Update and trigger callbacks.
             gameObject.SetActive(false);
         }
