@@ -56,7 +56,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>The objects of the scene, in the order they were made.</summary>
-        public static IEnumerable<GameObject> Objects => objects.Where(o => o);
+        public static IEnumerable<GameObject> Objects => objects;
 
         /// <summary>Runs one frame in Unity's order.</summary>
         public static void Frame()
