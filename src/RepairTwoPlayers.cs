@@ -281,6 +281,7 @@ public class RepairTwoPlayers : MonoBehaviour
 
         print("current Index: " + currentSequenceIndex);
         print("sequenceTimer: " + sequenceTimer);
+        UpdateGUI();
 
 
 

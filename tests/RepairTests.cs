@@ -102,6 +102,10 @@ public class RepairTests
     public void TwoPlayerTerminalPastItsDeadlineDamagesTheHull()
     {
         Play.MainScene("1");
+        var slider = Play.Find<Slider>("Timeline", 2);
+        Play.Output(((int)(slider.maxValue * 0.5f / Time.step) + 1).ToString());
+        Assert.True(slider.value < slider.maxValue);
+        Assert.NotEqual(new Color(0, 1, 0), Play.Find<Image>("TimelineFill", 2).color);
         var output = "";
         while (!output.Contains("TIME IS OVER")) output = Play.Output("1");
         Assert.Equal(0.9f, Play.Find<HealthBarLogic>().Value, 5);
