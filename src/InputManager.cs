@@ -106,9 +106,9 @@ public class InputManager : MonoBehaviour
                     input_status[PlayerOrder - 1].ButtonA = false;
                 }
             }
-            // The flag resets only at exactly zero. Swinging from one sign to the other without
-            // passing zero fires nothing new.
-            if (AxisButtonAY == 0) { input_status[PlayerOrder - 1].AxisButtonAYStatus = false; }
+            // The flag and both buttons reset only at exactly zero. Swinging from one sign to the
+            // other without passing zero fires nothing new.
+            if (AxisButtonAY == 0) { input_status[PlayerOrder - 1].AxisButtonAYStatus = false; input_status[PlayerOrder - 1].ButtonY = false; input_status[PlayerOrder - 1].ButtonA = false; }
 
             if (AxisButtonBX != 0)
             {
@@ -124,7 +124,7 @@ public class InputManager : MonoBehaviour
                     input_status[PlayerOrder - 1].ButtonX = false;
                 }
             }
-            if (AxisButtonBX == 0) { input_status[PlayerOrder - 1].AxisButtonBXStatus = false; }
+            if (AxisButtonBX == 0) { input_status[PlayerOrder - 1].AxisButtonBXStatus = false; input_status[PlayerOrder - 1].ButtonB = false; input_status[PlayerOrder - 1].ButtonX = false; }
         }
 
 
@@ -162,7 +162,7 @@ public class InputManager : MonoBehaviour
                     input_status[PlayerOrder - 1].ButtonA = false;
                 }
             }
-            if (AxisButtonAY == 0) { input_status[PlayerOrder - 1].AxisButtonAYStatus = false; }
+            if (AxisButtonAY == 0) { input_status[PlayerOrder - 1].AxisButtonAYStatus = false; input_status[PlayerOrder - 1].ButtonY = false; input_status[PlayerOrder - 1].ButtonA = false; }
 
             if (AxisButtonBX != 0)
             {
@@ -178,7 +178,7 @@ public class InputManager : MonoBehaviour
                     input_status[PlayerOrder - 1].ButtonX = false;
                 }
             }
-            if (AxisButtonBX == 0) { input_status[PlayerOrder - 1].AxisButtonBXStatus = false; }
+            if (AxisButtonBX == 0) { input_status[PlayerOrder - 1].AxisButtonBXStatus = false; input_status[PlayerOrder - 1].ButtonB = false; input_status[PlayerOrder - 1].ButtonX = false; }
         }
 
         //Button Logging array

@@ -48,8 +48,6 @@ public class Movement : MonoBehaviour
                 {
                     audio.PlaySound("Step");
                 }
-            transform.position += new Vector3(hInput * movementSpeed * Time.deltaTime, 0, vInput * movementSpeed * Time.deltaTime);
-            
 
             //movo il personaggio in base alla camera
             var cameraObj = Camera.main;

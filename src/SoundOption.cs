@@ -51,6 +51,7 @@ public class SoundOption : MonoBehaviour
             if (clip.length > 0 && speaker.mute == false)
             {
                 speaker.clip = clip;
+                speaker.pitch = 1;
                 speaker.Play();
             }
         }
@@ -70,6 +71,7 @@ public class SoundOption : MonoBehaviour
                 if (clip.length > 0 && speaker.mute == false)
                 {
                     speaker.clip = clip;
+                    speaker.pitch = 1;
                     speaker.Play();
                 }
             }
@@ -91,7 +93,7 @@ public class SoundOption : MonoBehaviour
                     speaker.clip = clip;
                     // Pitch stretches the clip to last for the given duration. For example, a 2 s
                     // clip with a duration of 1 gives pitch 2. Duration must be positive. The
-                    // pitch stays set on the speaker for later plays.
+                    // other plays set the pitch back to 1.
                     speaker.pitch = clip.length / duration;
                     speaker.Play();
                 }

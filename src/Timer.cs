@@ -24,9 +24,8 @@ public class Timer : MonoBehaviour
     {
         timer += Time.deltaTime;
 
-        // Rounding instead of flooring shows 59.6s as "0:60" for a moment; the minutes are
-        // floored, e.g. 125s shows "02:05".
-        seconds = Mathf.RoundToInt(timer % 60);
+        // Seconds and minutes are floored, e.g. 125.7s shows "02:05".
+        seconds = Mathf.Floor(timer % 60);
         minutes = Mathf.Floor(timer / 60);
 
         string someText = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));

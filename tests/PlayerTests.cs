@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,9 @@ public class PlayerTests
         Assert.True(Input(2).ButtonA && Input(1).ButtonY && Input(3).ButtonX);
         Play.Output("1 Fire1_p2 Fire1_p1=0.2 Fire2_p3=-0.1");
         Assert.False(Input(2).ButtonA || Input(1).ButtonY || Input(3).ButtonX);
+        // A pull of one frame is one press: the buttons clear when the triggers are back at zero.
+        Play.Output("1", "1 Fire1_p1=0.2 Fire2_p1=0.2 Fire1_p3=-0.1 Fire2_p3=-0.1", "1");
+        Assert.DoesNotContain(true, Input(1).ButtonStatus.Concat(Input(3).ButtonStatus));
     }
 
     [Fact]
@@ -40,19 +44,23 @@ public class PlayerTests
     [Fact]
     public void StickWalksRelativeToTheCameraFacingTheWayAndStepping()
     {
-        var shown = Play.Shown(Play.MainScene("10 Horizontal_p1=1", "show"), "Player1");
+        var shown = Play.Shown(Play.MainScene("20 Horizontal_p1=1", "show"), "Player1");
         Assert.StartsWith("Player1 at (-4.00, 0.00, 0.00) rotation (0.00, 90.00, 0.00)", shown);
         Assert.Contains("AudioSource clip Step playing True", shown);
-        Assert.StartsWith("Player1 at (-6.00, 0.00, 0.00)", Play.Shown(Play.MainScene("set Movement.isMovable false", "10 Horizontal_p1=1", "show"), "Player1"));
+        // A camera turned to face east makes the stick's north east, and nothing else.
+        Play.MainScene();
+        Camera.main.transform.rotation = Quaternion.Euler(50, 90, 0);
+        Assert.StartsWith("Player1 at (-5.00, 0.00, 0.00) rotation (0.00, 90.00, 0.00)", Play.Shown(Play.Output("10 Vertical_p1=1", "show"), "Player1"));
+        Assert.StartsWith("Player1 at (-6.00, 0.00, 0.00)", Play.Shown(Play.MainScene("set Movement.isMovable false", "20 Horizontal_p1=1", "show"), "Player1"));
     }
 
     [Fact]
     public void WallAheadPushesBackOnlyWithinHalfAUnit()
     {
-        Play.MainScene("17 Horizontal_p4=1");
+        Play.MainScene("34 Horizontal_p4=1");
         var player = Play.Find<Movement>("Player4").transform;
         Assert.Equal(9.4f, player.position.x, 3);
-        Play.Output("1 Horizontal_p4=1");
+        Play.Output("2 Horizontal_p4=1");
         Assert.Equal(9.1f, player.position.x, 3);
     }
 
@@ -79,7 +87,7 @@ public class PlayerTests
     {
         Play.MainScene();
         UnityEngine.Random.InitState(2);
-        var output = Play.Output("3 Horizontal_p2=1 Horizontal_p3=-1", "100");
+        var output = Play.Output("6 Horizontal_p2=1 Horizontal_p3=-1", "100");
         Assert.Contains("can", output);
         var joint = Play.Find<Movement>("Player3").transform.GetChild(0).position;
         Assert.Equal(0f, Vector3.Magnitude(Play.Find<Movement>("Player2").transform.position - joint), 2);
@@ -88,7 +96,7 @@ public class PlayerTests
     [Fact]
     public void JointsOfTheSameSexDoNothing()
     {
-        var output = Play.MainScene("7 Vertical_p3=1", "3 Horizontal_p2=1 Horizontal_p3=-1", "50", "show");
+        var output = Play.MainScene("14 Vertical_p3=1", "6 Horizontal_p2=1 Horizontal_p3=-1", "50", "show");
         Assert.DoesNotContain("can", output);
         Assert.StartsWith("Player2 at (-1.40, 0.00, 0.00)", Play.Shown(output, "Player2"));
     }

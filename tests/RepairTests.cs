@@ -13,7 +13,7 @@ public class RepairTests
     // Player 1 walks into the key-sequence station, and waits there past CaptureInputTimer.
     static Transform AtStation()
     {
-        Play.MainScene("18 Vertical_p1=-1", "12");
+        Play.MainScene("36 Vertical_p1=-1", "12");
         return Play.Find<Movement>("Player1").transform;
     }
 
@@ -28,7 +28,7 @@ public class RepairTests
         output = Play.Output("11", "1 L", "1", "show");
         Assert.DoesNotContain("RepairStation at", output.Substring(output.LastIndexOf("Main Camera at")));
         Assert.True(player.GetComponent<Movement>().isMovable);
-        Assert.StartsWith("Player1 at (-6.00, 0.00, -1.60)", Play.Shown(Play.Output("10 Vertical_p1=1", "show"), "Player1"));
+        Assert.StartsWith("Player1 at (-6.00, 0.00, -1.60)", Play.Shown(Play.Output("20 Vertical_p1=1", "show"), "Player1"));
     }
 
     [Fact]
@@ -56,7 +56,7 @@ public class RepairTests
     [Fact]
     public void OnePlayerTerminalTakesRepairsAndFailsPastItsDeadline()
     {
-        var output = Play.MainScene("18 Vertical_p4=-1", "2", "1 Bumper_p4", "1", "show");
+        var output = Play.MainScene("36 Vertical_p4=-1", "2", "1 Bumper_p4", "1", "show");
         Assert.Contains("Repaired fom player", output);
         Assert.Contains("AudioSource clip Repair playing True", Play.Shown(output, "RepairOnePlayer"));
         Assert.Contains("Animator IsMoving False, IsRepairing True", Play.Shown(output, "Player4"));
@@ -79,7 +79,7 @@ public class RepairTests
     }
 
     static string Walk(int[] players, string then) =>
-        Play.Output(string.Join(" ", players.Select(p => "18 Vertical_p" + p + "=1")).Replace(" 18", ""), "2",
+        Play.Output(string.Join(" ", players.Select(p => "36 Vertical_p" + p + "=1")).Replace(" 18", ""), "2",
             "1 " + string.Join(" ", players.Select(p => "Bumper_p" + p)), then);
 
     [Fact]

@@ -58,8 +58,8 @@ public class StartTests
     }
 
     [Fact]
-    public void ClockShowsMinutesAndRoundedSeconds()
+    public void ClockShowsWholeMinutesAndSeconds()
     {
-        Assert.Contains("text 00:03", Play.Shown(Play.MainScene("150", "show"), "TimerText"));
+        Assert.Contains("text 00:03", Play.Shown(Play.MainScene("175", "show"), "TimerText"));
     }
 }
