@@ -62,8 +62,7 @@ public class RepairOnePlayer : MonoBehaviour
             print("i have audio");
         }
 
-        // The slider range is fixed here from the first draw, so later redraws in ResetAllTimers
-        // do not rescale it.
+        // ResetAllTimers sets the slider range again with each new deadline.
         Timeline.maxValue = sequenceTimer;
         Timeline.value = Timeline.maxValue;
     }
@@ -183,8 +182,7 @@ public class RepairOnePlayer : MonoBehaviour
     }
     private void UpdateGUI()
     {
-        // The slider drains by elapsed time against the first deadline, so it can reach zero
-        // before or after the current deadline.
+        // The slider drains by elapsed time against the current deadline.
         Timeline.value = Timeline.maxValue - penalityTimer;
         SetSliderColor(Timeline, ref ForgroundImageSlider);
 
@@ -193,6 +191,7 @@ public class RepairOnePlayer : MonoBehaviour
     {
         penalityTimer = 0;
         sequenceTimer = UnityEngine.Random.Range(MinSequenceTime, MaxSequenceTime);
+        Timeline.maxValue = sequenceTimer;
 
     }
 

@@ -220,6 +220,9 @@ public class RepairTwoPlayers : MonoBehaviour
                 checkerContemporanity.arePressed = false;
                 ResetSequence();
                 ResetAllTimers();
+                startTimer = false;
+                sequenceTimer = UnityEngine.Random.Range(MinSequenceTime, MaxSequenceTime);
+                Timeline.maxValue = sequenceTimer;
                 GenerateSequence();
                 startSequence = false;
                 int rand = UnityEngine.Random.Range(0, 2);
@@ -269,8 +272,8 @@ public class RepairTwoPlayers : MonoBehaviour
 
 
 
-        // This runs after OnTriggerStay has completed the sequence, and it redraws the deadline
-        // that was last set in Start.
+        // OnTriggerStay zeroes the index when it completes the sequence, and it stops the combo
+        // clock and draws the next deadline there itself.
         if (sequence.Count == currentSequenceIndex)
         {
             currentSequenceIndex = 0;

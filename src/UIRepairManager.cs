@@ -50,6 +50,8 @@ public class UIRepairManager : MonoBehaviour
 
     void SpawnEmergency()
     {
+        // Nothing frees a terminal or a colour, so once they are all in use no emergency is added.
+        if (availableColors.Count < 2 || availableTerminals.Count == 0) return;
         Debug.Log("Before");
         for(int i = 0; i < availableColors.Count; i++)
         {
@@ -58,8 +60,7 @@ public class UIRepairManager : MonoBehaviour
         int leftIndex;
         Color leftColor;
 
-        // Colours are drawn without replacement, so each spawn uses up two, and the spawn after
-        // the list runs out throws.
+        // Colours are drawn without replacement, so each spawn uses up two.
         leftIndex = UnityEngine.Random.Range(0, availableColors.Count);
         leftColor = Colors[availableColors[leftIndex]];
         // Removing the left pick first stops the right pick from choosing the same colour.
@@ -80,12 +81,12 @@ public class UIRepairManager : MonoBehaviour
             Debug.Log(availableColors[i]);
         }
 
-        // availableTerminals is never shrunk, so the same terminal can be picked again; the index
-        // also assumes the list still matches Terminals one to one.
+        // Terminals are drawn the same way, so a terminal holds one emergency at a time.
         int terminalIndex = UnityEngine.Random.Range(0, availableTerminals.Count);
         
 
-        TerminalController currTerminalController = Terminals[terminalIndex].GetComponent<TerminalController>();
+        TerminalController currTerminalController = Terminals[availableTerminals[terminalIndex]].GetComponent<TerminalController>();
+        availableTerminals.RemoveAt(terminalIndex);
 
         currTerminalController.SetLeftLight(leftColor);
         currTerminalController.SetRightLight(rightColor);

@@ -61,6 +61,7 @@ public class RepairTests
         Assert.Contains("AudioSource clip Repair playing True", Play.Shown(output, "RepairOnePlayer"));
         Assert.Contains("Animator IsMoving False, IsRepairing True", Play.Shown(output, "Player4"));
         var slider = Play.Find<Slider>("Timeline", 1);
+        Assert.Equal(Private<float>(Play.Find<RepairOnePlayer>(), "sequenceTimer"), slider.maxValue);
         Play.Output(((int)(slider.maxValue * 0.5f / Time.step)).ToString());
         Assert.Equal(new Color(1, 0.92f, 0.016f), Play.Find<Image>("TimelineFill", 1).color);
         Assert.Contains("Repair failed", Play.Output("300"));
@@ -89,11 +90,16 @@ public class RepairTests
         var lit = Players(true);
         var terminal = Play.Find<RepairTwoPlayers>();
         var lights = terminal.neededColor.ToArray();
+        var deadline = Private<float>(terminal, "sequenceTimer");
         Assert.Contains("START COMBO", Walk(lit, "1"));
         // A press is read by the terminal in the frame after it.
         var presses = Private<List<int>>(terminal, "sequence").Select(b => "1 " + Press(lit[0], b) + " " + Press(lit[1], b));
         var output = Play.Output(presses.Append("1").ToArray());
         Assert.Contains("Sequence COMPLETE", output);
+        // The combo clock stops, and the timeline shows the new deadline.
+        Assert.False(Private<bool>(terminal, "startTimer"));
+        Assert.NotEqual(deadline, Private<float>(terminal, "sequenceTimer"));
+        Assert.Equal(Private<float>(terminal, "sequenceTimer"), Play.Find<Slider>("Timeline", 2).maxValue);
         Assert.NotEqual(lights, terminal.neededColor);
         Assert.Equal(terminal.neededColor[1], terminal.TerminalCtrl.RightLight.GetComponent<MeshRenderer>().material.GetColor("_EmissionColor"));
     }
@@ -140,12 +146,14 @@ public class RepairTests
         var manager = Play.Find<UIRepairManager>();
         var terminals = manager.Terminals.Select(t => t.GetComponent<TerminalController>()).ToArray();
         var used = new List<Color>();
+        var start = terminals.Select(Lights).ToArray();
         foreach (var spawn in new[] { 1, 2 })
         {
             var before = terminals.Select(Lights).ToArray();
             var output = "";
             while (!output.Contains("Right index")) output = Play.Output("1");
             var lit = terminals.Select(Lights).Where((lights, i) => !lights.SequenceEqual(before[i])).Single();
+            Assert.Equal(spawn, terminals.Select(Lights).Where((lights, i) => !lights.SequenceEqual(start[i])).Count());
             Assert.NotEqual(lit[0], lit[1]);
             Assert.All(lit, c => Assert.Contains(c, manager.Colors));
             Assert.DoesNotContain(lit[0], used);
@@ -153,5 +161,9 @@ public class RepairTests
             used.AddRange(lit);
             Assert.Equal(4 - 2 * spawn, Private<List<int>>(manager, "availableColors").Count);
         }
+        // Every terminal and colour is in use: later spawns change nothing and throw nothing.
+        var lights = terminals.Select(Lights).ToArray();
+        Assert.DoesNotContain("Exception", Play.Output("250"));
+        Assert.Equal(lights, terminals.Select(Lights));
     }
 }
