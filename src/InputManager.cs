@@ -67,26 +67,26 @@ public class InputManager : MonoBehaviour
 
         // Player 3 sits at index 2.
         int PlayerOrder = 3;
-        input_status[PlayerOrder - 1].HorizontalAxis = Input.GetAxis("Horizontal_p" + 3);
-        input_status[PlayerOrder - 1].VerticalAxis = Input.GetAxis("Vertical_p" + 3);
+        input_status[PlayerOrder - 1].HorizontalAxis = Input.GetAxis("Horizontal_p" + PlayerOrder);
+        input_status[PlayerOrder - 1].VerticalAxis = Input.GetAxis("Vertical_p" + PlayerOrder);
 
         if (!ButtonKeydown)
         {
-            input_status[PlayerOrder - 1].ButtonRepair = Input.GetButton("Bumper_p" + 3);
+            input_status[PlayerOrder - 1].ButtonRepair = Input.GetButton("Bumper_p" + PlayerOrder);
             // Fire1 below -0.5 gives A and above 0.5 gives Y. Fire2 above 0.5 gives B and at or
             // below -0.5 gives X. Values in between set none of them.
-            input_status[PlayerOrder - 1].ButtonA = Input.GetAxis("Fire1_p" + 3) < -0.5f ? true : false;
-            input_status[PlayerOrder - 1].ButtonB = Input.GetAxis("Fire2_p" + 3) > 0.5f ? true : false;
-            input_status[PlayerOrder - 1].ButtonX = Input.GetAxis("Fire2_p" + 3) > -0.5f ? false : true;
-            input_status[PlayerOrder - 1].ButtonY = Input.GetAxis("Fire1_p" + 3) > 0.5f ? true : false;
+            input_status[PlayerOrder - 1].ButtonA = Input.GetAxis("Fire1_p" + PlayerOrder) < -0.5f;
+            input_status[PlayerOrder - 1].ButtonB = Input.GetAxis("Fire2_p" + PlayerOrder) > 0.5f;
+            input_status[PlayerOrder - 1].ButtonX = Input.GetAxis("Fire2_p" + PlayerOrder) <= -0.5f;
+            input_status[PlayerOrder - 1].ButtonY = Input.GetAxis("Fire1_p" + PlayerOrder) > 0.5f;
         }
         else
         {
-            input_status[PlayerOrder - 1].ButtonRepair = Input.GetButtonDown("Bumper_p" + 3);
+            input_status[PlayerOrder - 1].ButtonRepair = Input.GetButtonDown("Bumper_p" + PlayerOrder);
 
             // Raw values have no smoothing, so zero means the trigger is fully released.
-            float AxisButtonAY = Input.GetAxisRaw("Fire1_p" + 3);
-            float AxisButtonBX = Input.GetAxisRaw("Fire2_p" + 3);
+            float AxisButtonAY = Input.GetAxisRaw("Fire1_p" + PlayerOrder);
+            float AxisButtonBX = Input.GetAxisRaw("Fire2_p" + PlayerOrder);
 
             // On the first nonzero frame, the sign picks Y or A, and the status flag records that
             // the trigger is off zero.
@@ -136,17 +136,17 @@ public class InputManager : MonoBehaviour
         if (!ButtonKeydown)
         {
             input_status[PlayerOrder - 1].ButtonRepair = Input.GetButton("Bumper_p" + PlayerOrder);
-            input_status[PlayerOrder - 1].ButtonA = Input.GetAxis("Fire1_p" + 1) < -0.5f ? true : false;
-            input_status[PlayerOrder - 1].ButtonB = Input.GetAxis("Fire2_p" + 1) > 0.5f ? true : false;
-            input_status[PlayerOrder - 1].ButtonX = Input.GetAxis("Fire2_p" + 1) > -0.5f ? false : true;
-            input_status[PlayerOrder - 1].ButtonY = Input.GetAxis("Fire1_p" + 1) > 0.5f ? true : false;
+            input_status[PlayerOrder - 1].ButtonA = Input.GetAxis("Fire1_p" + PlayerOrder) < -0.5f;
+            input_status[PlayerOrder - 1].ButtonB = Input.GetAxis("Fire2_p" + PlayerOrder) > 0.5f;
+            input_status[PlayerOrder - 1].ButtonX = Input.GetAxis("Fire2_p" + PlayerOrder) <= -0.5f;
+            input_status[PlayerOrder - 1].ButtonY = Input.GetAxis("Fire1_p" + PlayerOrder) > 0.5f;
         }
         else
         {
             input_status[PlayerOrder - 1].ButtonRepair = Input.GetButtonDown("Bumper_p" + PlayerOrder);
 
-            float AxisButtonAY = Input.GetAxisRaw("Fire1_p" + 1);
-            float AxisButtonBX = Input.GetAxisRaw("Fire2_p" + 1);
+            float AxisButtonAY = Input.GetAxisRaw("Fire1_p" + PlayerOrder);
+            float AxisButtonBX = Input.GetAxisRaw("Fire2_p" + PlayerOrder);
 
             if (AxisButtonAY != 0)
             {

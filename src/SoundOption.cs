@@ -21,7 +21,7 @@ public class SoundOption : MonoBehaviour
         for (int i = 0; i < SoundClips.Length; i++)
         {
             AudioSource mySpeaker = SoundClips[i].speaker;
-            mySpeaker.mute = mySpeaker.mute == false ? true : false;
+            mySpeaker.mute = !mySpeaker.mute;
             if (mySpeaker.mute == false) { mySpeaker.Play(); }
         }
     }
