@@ -43,7 +43,6 @@ public class SoundOption : MonoBehaviour
         // Indices at or past the array length are ignored.
         if (SoundClips.Length > index)
         {
-            string name = SoundClips[index].name;
             AudioClip clip = SoundClips[index].clip;
             AudioSource speaker = SoundClips[index].speaker;
 
@@ -106,7 +105,6 @@ public class SoundOption : MonoBehaviour
         for (int i = 0; i < SoundClips.Length; i++)
         {
             string nameClip = SoundClips[i].name;
-            AudioClip clip = SoundClips[i].clip;
             AudioSource speaker = SoundClips[i].speaker;
 
             if (name.GetHashCode() == nameClip.GetHashCode())

@@ -28,9 +28,7 @@ public class Timer : MonoBehaviour
         seconds = Mathf.Floor(timer % 60);
         minutes = Mathf.Floor(timer / 60);
 
-        string someText = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
-
-        timerText.text = someText;
+        timerText.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 
     }
 }
