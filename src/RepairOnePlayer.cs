@@ -126,9 +126,9 @@ public class RepairOnePlayer : MonoBehaviour
 
         if (!obj) return;
 
-        Movement obj2 = other.GetComponent<Movement>();
+        Movement movement = other.GetComponent<Movement>();
 
-        if (!obj2) return;
+        if (!movement) return;
 
         obj.collideWithRepair = false;
         // Only objects with both PlayerInformation and Movement decrement, so an object lacking

@@ -240,11 +240,11 @@ public class RepairTwoPlayers : MonoBehaviour
 
         if (!obj) return;
 
-        Movement obj2 = other.GetComponent<Movement>();
+        Movement movement = other.GetComponent<Movement>();
 
-        if (!obj2) return;
+        if (!movement) return;
 
-        obj2.isMovable = true;
+        movement.isMovable = true;
         obj.collideWithRepair = false;
         // This lowers the count only for objects with Movement, the same as in RepairOnePlayer.
         countPlayerInside--;
